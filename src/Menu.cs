@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Button handlers for the end screens.
+/// </summary>
+public class Menu : MonoBehaviour
+{
+    public void PlayAgain()
+    {
+        SceneManager.LoadScene("MainLevel");
+    }
+
+    public void MainMenu()
+    {
+        SceneManager.LoadScene("MainMenu");
+    }
+}

@@ -19,8 +19,8 @@ public class EnemyMovement : MonoBehaviour
         // left.
         transform.Translate(Vector2.right * speed * Time.deltaTime);
         RaycastHit2D groundInfo = Physics2D.Raycast(groundDetection.position, Vector2.down, distance);
-        // Vector2.right here is world right, so when facing left the wall probe still looks right.
-        RaycastHit2D wallInfo = Physics2D.Raycast(wallDetection.position, Vector2.right, distance);
+        // transform.right is the way the enemy faces, so the wall probe looks ahead either way.
+        RaycastHit2D wallInfo = Physics2D.Raycast(wallDetection.position, transform.right, distance);
 
         
         // Turn when the ground probe finds nothing (a ledge) or the wall probe hits something.

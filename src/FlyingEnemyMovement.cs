@@ -15,9 +15,9 @@ public class FlyingEnemyMovement : MonoBehaviour
     private void Update()
     {
         transform.Translate(Vector2.right * speed * Time.deltaTime);
-        RaycastHit2D wallInfo = Physics2D.Raycast(wallDetection.position, Vector2.right, distance);
+        RaycastHit2D wallInfo = Physics2D.Raycast(wallDetection.position, transform.right, distance);
 
-        // The probe always casts in world +x, whichever way the enemy faces.
+        // The probe casts the way the enemy faces.
         if (wallInfo == true)
         {
             if (movingRight == true)

@@ -17,15 +17,9 @@ namespace UnityEngine
         internal float RayDistance(Vector2 origin, Vector2 direction)
         {
             float near = 0, far = float.MaxValue;
-            for (int axis = 0; axis < 2; axis++)
+            foreach (var (from, step, low, high) in new[] { (origin.x, direction.x, min.x, max.x), (origin.y, direction.y, min.y, max.y) })
             {
-                float from = axis == 0 ? origin.x : origin.y, step = axis == 0 ? direction.x : direction.y;
-                float low = axis == 0 ? min.x : min.y, high = axis == 0 ? max.x : max.y;
-                if (step == 0)
-                {
-                    if (from < low || from > high) return float.MaxValue;
-                    continue;
-                }
+                // A step of 0 gives infinities: no bound inside the slab, a miss outside it.
                 near = Math.Max(near, Math.Min((low - from) / step, (high - from) / step));
                 far = Math.Min(far, Math.Max((low - from) / step, (high - from) / step));
             }

@@ -15,7 +15,8 @@ namespace UnityEngine
         public static HashSet<string> keys = new HashSet<string>();
         // Builds the named scene; set by the host.
         public static Action<string> build;
-        public static string sceneName, nextScene;
+        public static string sceneName;
+        internal static string nextScene;
         public static bool quitAsked;
         internal static readonly List<GameObject> destroyed = new List<GameObject>();
         static readonly List<(MonoBehaviour owner, IEnumerator routine, int wake)> routines = new List<(MonoBehaviour, IEnumerator, int)>();

@@ -15,7 +15,11 @@ public class SpawnChicks : MonoBehaviour
         Transform[] spawnPoints = this.transform.GetComponentsInChildren<Transform>();
         int[] chickPositions = new int[spawnPoints.Length];
 
-        // Loops forever if chicksToSpawn is more than the number of child spawn points.
+        // No more chicks than child spawn points, so the loop below can end.
+        if(chicksToSpawn > spawnPoints.Length - 1)
+        {
+            chicksToSpawn = spawnPoints.Length - 1;
+        }
         while(chicksToSpawn > 0)
         {
             int randomSpawn = Random.Range(0, spawnPoints.Length);

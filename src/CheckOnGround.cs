@@ -6,10 +6,14 @@ using UnityEngine;
 /// </summary>
 public class CheckOnGround : MonoBehaviour
 {
+    // How many Ground colliders the trigger overlaps.
+    private int grounds;
+
     private void OnTriggerEnter2D(Collider2D other)
     {
         if (other.tag == "Ground")
         {
+            grounds++;
             transform.parent.gameObject.GetComponent<PlayerMove>().onGround = true;
             Debug.Log("En el suelo");
         }
@@ -19,7 +23,8 @@ public class CheckOnGround : MonoBehaviour
     {
         if (other.tag == "Ground")
         {
-            transform.parent.gameObject.GetComponent<PlayerMove>().onGround = false;
+            grounds--;
+            transform.parent.gameObject.GetComponent<PlayerMove>().onGround = grounds > 0;
             Debug.Log("En el aire");
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -67,6 +68,14 @@ public class GameTests
         Program.Play("60");
         Assert.True(move.onGround);
         Assert.Equal(0.5f, player.transform.position.y, 2);
+        // Leaving one of two Ground boxes under the feet keeps the player on the ground.
+        var step = new GameObject("Step");
+        step.tag = "Ground";
+        step.AddComponent<Collider2D>().transform.position = new Vector3(0, -0.5f);
+        Program.Play("1");
+        Host.Remove(step);
+        Program.Play("1");
+        Assert.True(move.onGround);
     }
 
     // Runs frames until the enemy turns, and gives where it turned.
@@ -168,6 +177,13 @@ public class GameTests
             Assert.Equal(3, spots.Distinct().Count());
             Assert.All(spots, x => Assert.Contains(x, points));
         }
+        // With more chicks than points, each point gets one and the level goes on.
+        var spawner = new GameObject("Spawner").AddComponent<SpawnChicks>();
+        spawner.chickPrefab = Chicks()[0];
+        spawner.transform.position = new Vector3(0, 5);
+        for (int i = 0; i < 2; i++) new GameObject("SpawnPoint").transform.parent = spawner.transform;
+        Assert.True(Task.Run(() => Program.Play("1")).Wait(5000));
+        Assert.Equal(5, Chicks().Length);
     }
 
     [Fact]

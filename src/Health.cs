@@ -104,4 +104,10 @@ public class Health : MonoBehaviour
         rend.material.color = c;
         isInvulnerable = false;
     }
+
+    // A scene load ends the coroutine early, so the layers collide again here.
+    private void OnDestroy()
+    {
+        Physics2D.IgnoreLayerCollision(8, 9, false);
+    }
 }

@@ -39,9 +39,10 @@ namespace UnityEngine
             if (nextScene != null) Load(nextScene);
         }
 
-        // All objects of the current scene leave and the host builds the named one.
+        // All objects of the current scene are destroyed and the host builds the named one.
         public static void Load(string name)
         {
+            All<MonoBehaviour>().ForEach(b => Call(b, "OnDestroy"));
             scene.Clear();
             routines.Clear();
             Physics2D.contacts.Clear();

@@ -20,7 +20,7 @@ public class ChickPickUp : MonoBehaviour
             // A player already carrying a chick passes through without taking a second one.
             if(script.playerHasChick() == false)
             {
-                GameObject aud = Instantiate(audioPrefab, transform.position, Quaternion.identity);
+                Instantiate(audioPrefab, transform.position, Quaternion.identity);
 
                 Destroy(transform.parent.gameObject);
                 script.onChickPickUp();

@@ -82,7 +82,7 @@ public class Health : MonoBehaviour
             if (death == false)
             {
                 GetComponent<PlayerMove>().getHit();
-                GameObject aud = Instantiate(audioPrefab, transform.position, Quaternion.identity);
+                Instantiate(audioPrefab, transform.position, Quaternion.identity);
                 StartCoroutine("Invulnerability");
             }
         }

@@ -111,7 +111,7 @@ public class PlayerMove : MonoBehaviour
             // Jump needs onGround, which is set by the CheckOnGround trigger.
             if (Input.GetKey("space") && onGround == true)
             {
-                GameObject aud = Instantiate(audioPrefab, transform.position, Quaternion.identity);
+                Instantiate(audioPrefab, transform.position, Quaternion.identity);
                 anim.SetTrigger("jumpTrigger");
                 ySpeed = jumpSpeed;
             }

@@ -16,14 +16,14 @@ public class ChickPickUp : MonoBehaviour
     {
         if (other.tag == "Player")
         {
-            Objectives script = other.GetComponent<Objectives>();
+            Objectives objectives = other.GetComponent<Objectives>();
             // A player already carrying a chick passes through without taking a second one.
-            if(script.playerHasChick() == false)
+            if(objectives.playerHasChick() == false)
             {
                 Instantiate(audioPrefab, transform.position, Quaternion.identity);
 
                 Destroy(transform.parent.gameObject);
-                script.onChickPickUp();
+                objectives.onChickPickUp();
             }
         }
     }

@@ -10,10 +10,10 @@ public class Nest : MonoBehaviour
     {
         if (other.tag == "Player")
         {
-            Objectives script = other.GetComponent<Objectives>();
-            if (script.playerHasChick() == true)
+            Objectives objectives = other.GetComponent<Objectives>();
+            if (objectives.playerHasChick() == true)
             {
-                script.onChickDeliver();
+                objectives.onChickDeliver();
             }
         }
     }
